@@ -81,10 +81,9 @@ public class CharacterDebugLoader : MonoBehaviour
                 //rebuild VoiceIndex
                 CharacterEmotionType emotionType = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.animationVariations[_characterAnimationIndex].characterEmotionType;
 
-                // _voiceVariationIndexMax is not recomputed here, so it still holds the size of
-                // the set chosen in SetIndexes.
                 _voiceEmotionTypeIndex = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.voiceVariations.EmotionToVoiceIndex(emotionType);
                 _voiceVariationIndex = 0;
+                _voiceVariationIndexMax = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.voiceVariations.voiceSets[_voiceEmotionTypeIndex].voices.Length;
             }
         }
 

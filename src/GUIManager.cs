@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GUIManager : MonoBehaviour
+{
+    public Camera guiCamera;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum ToolType
+{
+    Scissors,
+    Comb,
+    Shower
+}
+
+public class Tool : MonoBehaviour
+{
+    public ToolType type;
+}
