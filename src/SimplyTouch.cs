@@ -98,10 +98,10 @@ public class SimplyTouch : SingleBehaviour<SimplyTouch>
             touch.position = Input.mousePosition;
         }
 
+        // Skips the delegates of destroyed behaviours.
         foreach (var touchDelegate in _touchDelegates.ToArray())
         {
-            var owner = touchDelegate.onTouch.Target as UnityEngine.Object;
-            if (owner != null)
+            if (!(touchDelegate.onTouch.Target is UnityEngine.Object owner) || owner)
             {
                 touchDelegate.onTouch(_touches);
             }
