@@ -199,6 +199,8 @@ public class GameTests
         var cloth = Object.FindObjectOfType<DraggableCloth>();
         accessory.insideBox = false;
         accessory.validDrag = true;
+        Scenes.Frames(60);
+        Assert.Equal(1.3f, cloth.transform.localScale.x, 3);
         accessory.transform.position = new Vector3(0f, 1f, 0f);
         Scenes.Frames(60);
         Assert.True((cloth.transform.position - accessory.transform.position).magnitude < 0.01f);
@@ -279,13 +281,13 @@ public class GameTests
     public void StrandFramesSetCurlsBraidsShavedAndShadow()
     {
         var strands = Strands(out var hair);
-        strands[0].SetCurlFrame(40);
+        strands[0].SetCurlFrame(20);
         strands[1].hairTypeVarietyUVOffset = 0.5f;
         strands[1].SetCurlFrame(130);
         Scenes.Frames(1);
         var uvs = hair.GetComponent<MeshFilter>().mesh.uv;
-        Assert.Equal<Vector3>(new Vector2(0.28125f, 0.75f), uvs[0]);
-        Assert.Equal<Vector3>(new Vector2(0.25f, 0.75f + 0.125f), uvs[15]);
+        Assert.Equal<Vector3>(new Vector2(0.65625f, 0.875f), uvs[0]);
+        Assert.Equal<Vector3>(new Vector2(0.625f, 1f), uvs[15]);
         Assert.Equal<Vector3>(new Vector2(0.53125f, 0.375f), uvs[16]);
 
         strands[0].SetShavedFrame(3);
