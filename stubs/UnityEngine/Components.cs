@@ -46,13 +46,7 @@ namespace UnityEngine
                 near = Math.Max(near, Math.Min(t1, t2));
                 far = Math.Min(far, Math.Max(t1, t2));
             }
-            if (near > far)
-            {
-                return false;
-            }
-            hitInfo.distance = near;
-            hitInfo.point = ray.origin + ray.direction * near;
-            return true;
+            return near <= far;
         }
     }
 

@@ -125,7 +125,7 @@ namespace UnityEngine
         }
 
         public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
-        public static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
+        static float Dot(Quaternion a, Quaternion b) { return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w; }
 
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
@@ -291,10 +291,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>No caller reads where a ray hit, only whether it did.</summary>
     public struct RaycastHit
     {
-        public Vector3 point;
-        public float distance;
     }
 
     public struct Keyframe
