@@ -156,7 +156,7 @@ public class Chair : MasterBehaviour
     {
       // Converts the per-frame drag offset to a per-second speed; scaled by 1/10 and capped at 2
       // before smoothing, at a rate of 8 per second.
-      float actualVelocity = _stationManager.stationDragging.velocity / Time.deltaTime;
+      float actualVelocity = _stationManager.stationDragging.velocity / Time.unscaledDeltaTime;
       _vel = Mathf.Lerp(_vel, Mathf.Min(actualVelocity / 10f ,2f), Time.deltaTime * 8f);
       transform.localPosition = _raisedPosition + (Vector3.up * Mathf.LerpUnclamped(0f, -0.07f, Game.Instance.curveManager.moveChair.Evaluate(_vel)));
     }

@@ -145,9 +145,6 @@ public class CustomLineRenderer : MonoBehaviour
 	    {
 	      float sinusoidalGrowFactor = (1.0f + Mathf.Sin(Game.time * 12.0f + length* (randomWidthGrow01+1.0f) - i))*0.5f;
 	      wscal *= (0.8f + sinusoidalGrowFactor * animateSinusoidalGrowFactor);
-
-	      // Animate down according to delta Time
-	      animateSinusoidalGrowFactor = Mathf.MoveTowards(animateSinusoidalGrowFactor, 0.0f, Game.deltaTime);
 	    }
 
 	    dP.x *= wscal;
@@ -159,6 +156,9 @@ public class CustomLineRenderer : MonoBehaviour
 
 	    t = P0;
 	  }
+
+	  // Animate down according to delta Time
+	  animateSinusoidalGrowFactor = Mathf.MoveTowards(animateSinusoidalGrowFactor, 0.0f, Game.deltaTime);
 
 	  // The last point has no following segment, so it reuses the last direction and offsets by dL
 	  // perpendicular to it.

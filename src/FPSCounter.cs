@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the average frame rate, scaled by Time.timeScale, over each half-second window.
+/// Shows the average real frame rate over each half-second window of game time.
 /// </summary>
 public class FPSCounter : MonoBehaviour
 {
@@ -33,7 +33,7 @@ public class FPSCounter : MonoBehaviour
         _nextInterval -= Time.deltaTime;
         // Sums per-frame rates instead of counting frames: frames of 0.01 s and 0.03 s average to
         // 66.7, not 50.
-        _accumulatedFpsOverInterval += Time.timeScale / Time.deltaTime;
+        _accumulatedFpsOverInterval += 1f / Time.unscaledDeltaTime;
         ++_framesOverInterval;
 
         if (_nextInterval <= 0f)

@@ -25,7 +25,7 @@ public class HairTweaking : MonoBehaviour
             _tweaker.PaintHeader(_character.hairVariation.name);
             _tweaker.PaintHeader(_character.voiceVariation.name);
             _tweaker.PaintHeader(_character.animationVariation.name);
-            _tweaker.PaintHeader(_character.characterClothes.GetCloth().name);
+            _tweaker.PaintHeader(_character.characterClothes.GetCloth() != null ? _character.characterClothes.GetCloth().name : "NullCloth");
             _tweaker.PaintHeader("===========================");
         }
     }

@@ -139,7 +139,7 @@ public class MixpanelEventTracking : SingleBehaviour<MixpanelEventTracking>
         if (_logFPS && Time.time > _timeCalledToStartLog + _logWaitToStart)
         {
             _FPSnextInterval -= Time.deltaTime;
-            _FPSaccumulatedFpsOverInterval += Time.timeScale / Time.deltaTime;
+            _FPSaccumulatedFpsOverInterval += 1f / Time.unscaledDeltaTime;
             ++_FPSframesOverInterval;
 
             if (_FPSnextInterval <= 0f)

@@ -129,6 +129,11 @@ public class GameTests
         Assert.True(rolling.volume > 0.5f && rolling.pitch > 1.1f);
         Release();
         Assert.True(rolling.volume < 0.01f);
+        Time.timeScale = 0f;
+        Scenes.Frames(10);
+        Time.timeScale = 1f;
+        Scenes.Frames(10);
+        Assert.Equal(0f, chair.transform.localPosition.y, 3);
     }
 
     [Fact]
@@ -386,6 +391,9 @@ public class GameTests
             Player.Frame(1f / 64);
         }
         Assert.Contains("Session Median FPS: 64}", Output(() => Player.Pause(true)));
+        Time.timeScale = 0f;
+        Scenes.Frames(10);
+        Time.timeScale = 1f;
         for (int i = 0; i < 40; i++)
         {
             Player.Frame(1f / 16);

@@ -47,9 +47,10 @@ namespace UnityEngine
         /// <summary>Start, Update, LateUpdate and OnGUI, then destructions and a pending scene load.</summary>
         public static void Frame(float deltaTime)
         {
-            Time.deltaTime = deltaTime;
-            Time.time += deltaTime;
-            Time.timeSinceLevelLoad += deltaTime;
+            Time.unscaledDeltaTime = deltaTime;
+            Time.deltaTime = deltaTime * Time.timeScale;
+            Time.time += Time.deltaTime;
+            Time.timeSinceLevelLoad += Time.deltaTime;
             var behaviours = Running().ToList();
             foreach (var behaviour in behaviours)
             {
@@ -195,6 +196,7 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
+        public static float unscaledDeltaTime { get; internal set; }
         public static float timeScale { get; set; } = 1f;
         public static float timeSinceLevelLoad { get; internal set; }
     }
