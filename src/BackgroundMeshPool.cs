@@ -19,7 +19,7 @@ public class BackgroundMeshPool : MonoBehaviour
 
     for (int i = 0; i < _backgroundGUIMeshPool.Length; i++)
     {
-      var backgroundMeshInfo = Instantiate(backgroundPrefab, backgroundPrefab.transform.position, backgroundPrefab.transform.rotation) as BackgroundMeshInfo;
+      var backgroundMeshInfo = Instantiate(backgroundPrefab, backgroundPrefab.transform.position, backgroundPrefab.transform.rotation);
       backgroundMeshInfo.transform.parent = backgroundPrefab.transform.parent;
       backgroundMeshInfo.gameObject.SetActive(false);
       _backgroundGUIMeshPool[i] = backgroundMeshInfo;

@@ -55,7 +55,7 @@ public class CustomLineRenderer : MonoBehaviour
     _index = 0;
     
     // Spreads one 0.125-high texture row across the points; with 8 points each step is 0.125 / 7.
-    perHairSectionDy = (0.125f)/(float)(SharedGameState.numberOfPointsPerHair-1);
+    perHairSectionDy = 0.125f/(SharedGameState.numberOfPointsPerHair-1);
 	}
 
   //Lets us hide (or show) each segment as it gets shaved.
@@ -107,14 +107,12 @@ public class CustomLineRenderer : MonoBehaviour
 	  var P0 = t;
 	  var dP = Vector3.zero;
 
-	  int ll = vertexCount;
-
 	  int i;
 	  float dL = width * widthMultiplier;
 
 	  float dLCap = dL;
 
-	  for(i = 0; i < ll-1; ++i)
+	  for(i = 0; i < vertexCount-1; ++i)
 	  {
 	    if (i == 1)  // The first vert is the mat root, so null. Second vert is V0, where the hair shears away from the root
 	      dLCap = dL;
@@ -137,7 +135,7 @@ public class CustomLineRenderer : MonoBehaviour
 	    dP.x = t.x + P0.x;
 	    dP.y = t.y + P0.y;
 
-	    mag = (float) Mathf.Sqrt (dP.x * dP.x + dP.y * dP.y);
+	    mag = Mathf.Sqrt (dP.x * dP.x + dP.y * dP.y);
 	    float wscal =  dLCap / mag;
 	    // 2 * width represents the width of the entire line
 
@@ -288,7 +286,7 @@ public class CustomLineRenderer : MonoBehaviour
 			// 0.03125 = 1.0f-0.96875
 			// Hairtype
 
-		    float x = (float)frame * 0.03125f + 0.03125f + stubbleTypeUVOffset;
+		    float x = frame * 0.03125f + 0.03125f + stubbleTypeUVOffset;
 
 
 		    // x varies directly with hair type
@@ -296,7 +294,7 @@ public class CustomLineRenderer : MonoBehaviour
 		    for (var i = 0; i < vertexCount; ++i)
 			    {
 				    // Only 1/32 of the texture height is spanned along the strand.
-				    y = (float)i * 0.03125f / (float)vertexCount;
+				    y = i * 0.03125f / vertexCount;
 
 				    hairRenderer.uvs[i*2+indexOffset] = hairRenderer.uvs[i*2+indexOffset+1] = new Vector2(x, y);
 
@@ -342,9 +340,9 @@ public class CustomLineRenderer : MonoBehaviour
 
 		for (var i = 0; i < vertexCount; ++i)
 		{
-			var uv = new Vector2(tempX, tempY + ((float)i * perHairSectionDy));
+			var uv = new Vector2(tempX, tempY + (i * perHairSectionDy));
 			var vertexIndex = i*2+indexOffset;
-			var normalizedPosition = (float) i / (float) (vertexCount - 1);
+			var normalizedPosition = (float) i / (vertexCount - 1);
 
 
 			if (isBraided)
@@ -364,18 +362,17 @@ public class CustomLineRenderer : MonoBehaviour
 
 				var randValue = 9.0f;
 
-				var uvTemp = uv.y;
 				// Highlight column is picked by the texture band, plus 0 to 2 chosen at Awake, so
 				// strands in the same band differ.
-				if (uvTemp <= 0.25f)
+				if (uv.y <= 0.25f)
 					randValue = 3.0f;
-				else if (uvTemp <= 0.5f)
+				else if (uv.y <= 0.5f)
 					randValue = 15.0f;
-				else if (uvTemp <= 0.75f)
+				else if (uv.y <= 0.75f)
 					randValue = 9.0f;
-				else if (uvTemp <= 0.875f)
+				else if (uv.y <= 0.875f)
 					randValue = 12.0f;
-				else if (uvTemp <= 1.0f)
+				else if (uv.y <= 1.0f)
 					randValue = 6.0f;
 
 				randValue += _uvHighlightRandom;
@@ -400,12 +397,10 @@ public class CustomLineRenderer : MonoBehaviour
 	    var vertex_0_Index = i * 2 + indexOffset; 
 	    var vertex_1_Index = vertex_0_Index + 1;
 
-	    var uvY = hairRenderer.uvs2[vertex_0_Index].y;
-
       // Shadow strength 0 to 1 picks one of the rows from 3 to 13; the fractional part then runs
       // along the strand.
       float uvYoffset = 3 + Mathf.FloorToInt(Mathf.Lerp(0, 10, shadowStrength));
-      uvY = ((float) i/(float) (vertexCount) + uvYoffset);
+      var uvY = ((float) i/vertexCount + uvYoffset);
 
       hairRenderer.uvs2[vertex_0_Index].y = uvY;
       hairRenderer.uvs2[vertex_1_Index].y = uvY;
