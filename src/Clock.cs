@@ -57,8 +57,8 @@ public class Clock : MonoBehaviour {
             _minutesAmount = minutes;
         }
 
-        secondsValue = Time.time - _minutesAnimationTime;
-        minutesTrans.localRotation = Quaternion.SlerpUnclamped(_minutesStartRotation, _minutesEndRotation, minutesCurve.Evaluate(secondsValue));
+        var minutesValue = Time.time - _minutesAnimationTime;
+        minutesTrans.localRotation = Quaternion.SlerpUnclamped(_minutesStartRotation, _minutesEndRotation, minutesCurve.Evaluate(minutesValue));
 
         //hours
         var timeOfDay = System.DateTime.Now.TimeOfDay;

@@ -360,24 +360,24 @@ public class CustomLineRenderer : MonoBehaviour
 			{
 				var uv2 = hairRenderer.uvs2[vertexIndex];
 
-				var randValue = 9.0f;
+				var highlightColumn = 9.0f;
 
 				// Highlight column is picked by the texture band, plus 0 to 2 chosen at Awake, so
 				// strands in the same band differ.
 				if (uv.y <= 0.25f)
-					randValue = 3.0f;
+					highlightColumn = 3.0f;
 				else if (uv.y <= 0.5f)
-					randValue = 15.0f;
+					highlightColumn = 15.0f;
 				else if (uv.y <= 0.75f)
-					randValue = 9.0f;
+					highlightColumn = 9.0f;
 				else if (uv.y <= 0.875f)
-					randValue = 12.0f;
+					highlightColumn = 12.0f;
 				else if (uv.y <= 1.0f)
-					randValue = 6.0f;
+					highlightColumn = 6.0f;
 
-				randValue += _uvHighlightRandom;
+				highlightColumn += _uvHighlightRandom;
 
-				uv2.x = randValue * 0.03125f;
+				uv2.x = highlightColumn * 0.03125f;
 
 				if (isBraided)
 					uv2.x += tempX;

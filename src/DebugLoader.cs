@@ -77,9 +77,9 @@ public class DebugLoader : MonoBehaviour
     /// </summary>
     GameObject InstantiateAndParent(GameObject prefab)
     {
-        var trans = Instantiate(prefab);
-        trans.transform.parent = this.transform;
+        var instance = Instantiate(prefab);
+        instance.transform.parent = this.transform;
 
-        return trans;
+        return instance;
     }
 }
