@@ -9,13 +9,13 @@ using TelvelixGrowTool;
 public class CharacterDebugLoader : MonoBehaviour
 {
     private int _characterIndex;
-    private int _characterVariationIndex;
+    private int _hairVariationIndex;
     private int _characterAnimationIndex;
     private int _voiceEmotionTypeIndex;
     private int _voiceVariationIndex;
 
     private int _characterIndexMax;
-    private int _characterVariationIndexMax;
+    private int _hairVariationIndexMax;
     private int _characterAnimationIndexMax;
     private int _voiceVariationIndexMax;
 
@@ -55,7 +55,7 @@ public class CharacterDebugLoader : MonoBehaviour
 
         // Changing the character resets every index and the parameter list, and the frame ends so
         // no stale index is used.
-        int newValue = SingleBehaviour<ParameterTweaker>.Instance.PaintParamter("Character", "Char: " + _characterIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterPrefab.name, _characterIndex, _characterIndexMax);
+        int newValue = SingleBehaviour<ParameterTweaker>.Instance.PaintParameter("Character", "Char: " + _characterIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterPrefab.name, _characterIndex, _characterIndexMax);
         if (newValue != _characterIndex)
         {
             SetIndexes(newValue);
@@ -66,12 +66,12 @@ public class CharacterDebugLoader : MonoBehaviour
         // animation variations, since SetIndexes only sets them when present.
         if (_mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.HasHairVariations())
         {
-            _characterVariationIndex = SingleBehaviour<ParameterTweaker>.Instance.PaintParamter("HairVariation", "Hair: " + _characterVariationIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.hairVariations[_characterVariationIndex].name, _characterVariationIndex, _characterVariationIndexMax);
+            _hairVariationIndex = SingleBehaviour<ParameterTweaker>.Instance.PaintParameter("HairVariation", "Hair: " + _hairVariationIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.hairVariations[_hairVariationIndex].name, _hairVariationIndex, _hairVariationIndexMax);
         }
 
         if (_mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.HasAnimationVariations())
         {
-            int newAnimationIndex = SingleBehaviour<ParameterTweaker>.Instance.PaintParamter("AnimationVariation", "Anim: " + _characterAnimationIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.animationVariations[_characterAnimationIndex].name, _characterAnimationIndex, _characterAnimationIndexMax);
+            int newAnimationIndex = SingleBehaviour<ParameterTweaker>.Instance.PaintParameter("AnimationVariation", "Anim: " + _characterAnimationIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.animationVariations[_characterAnimationIndex].name, _characterAnimationIndex, _characterAnimationIndexMax);
             // The voice set follows the emotion of the chosen animation, so the voice index
             // restarts at zero in the new set.
             if (newAnimationIndex != _characterAnimationIndex)
@@ -87,7 +87,7 @@ public class CharacterDebugLoader : MonoBehaviour
             }
         }
 
-        _voiceVariationIndex = SingleBehaviour<ParameterTweaker>.Instance.PaintParamter("VoiceVariation", "Voice: " + _voiceVariationIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.voiceVariations.voiceSets[_voiceEmotionTypeIndex].voices[_voiceVariationIndex].name, _voiceVariationIndex, _voiceVariationIndexMax);
+        _voiceVariationIndex = SingleBehaviour<ParameterTweaker>.Instance.PaintParameter("VoiceVariation", "Voice: " + _voiceVariationIndex.ToString() + " " + _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.voiceVariations.voiceSets[_voiceEmotionTypeIndex].voices[_voiceVariationIndex].name, _voiceVariationIndex, _voiceVariationIndexMax);
 
         var newLoadSalon = SingleBehaviour<ParameterTweaker>.Instance.PaintParameter("Load", _loadSalon);
         // Any toggle of the Load checkbox, on or off, starts the transition to the salon.
@@ -98,7 +98,7 @@ public class CharacterDebugLoader : MonoBehaviour
 
             CharacterVariation characterVariation = new CharacterVariation();
             characterVariation.animationVariation = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.animationVariations[_characterAnimationIndex];
-            characterVariation.hairVariation = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.hairVariations[_characterVariationIndex];
+            characterVariation.hairVariation = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.hairVariations[_hairVariationIndex];
             characterVariation.voiceVariation = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.voiceVariations.voiceSets[_voiceEmotionTypeIndex].voices[_voiceVariationIndex];
             _mainMenuManager.TransitionToSalon(_mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterPrefab, characterVariation);
         }
@@ -115,10 +115,10 @@ public class CharacterDebugLoader : MonoBehaviour
         _characterIndexMax = _mainMenuCharacterLoader.characterVariationsToLoad.Length;
 
         //Variations
-        _characterVariationIndex = 0;
+        _hairVariationIndex = 0;
         if (_mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.HasHairVariations())
         {
-            _characterVariationIndexMax = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.hairVariations.Length;
+            _hairVariationIndexMax = _mainMenuCharacterLoader.characterVariationsToLoad[_characterIndex].characterVariations.hairVariations.Length;
         }
 
         //animations
