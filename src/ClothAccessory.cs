@@ -30,6 +30,6 @@ public class ClothAccessory : MonoBehaviour
 
     void OnDestroy()
     {
-        Game.Instance.clothManager.FreeGlothGO(_clothGO);
+        Game.Instance.clothManager.FreeClothGO(_clothGO);
     }
 }

@@ -27,7 +27,7 @@ public class ClothManager : MonoBehaviour
         return go.gameObject;
     }
 
-    public void FreeGlothGO(GameObject clothGO)
+    public void FreeClothGO(GameObject clothGO)
     {
         Destroy(clothGO);
     }

@@ -30,7 +30,7 @@ public class ParameterTweaker : SingleBehaviour<ParameterTweaker>
     /// <summary>
     /// A slider from 0 to max - 1.
     /// </summary>
-    public int PaintParamter(string name, string label, int value, int max)
+    public int PaintParameter(string name, string label, int value, int max)
     {
         _parameters.Add(new Parameter { name = name, label = label, value = value, max = max });
         return TakeChange(name, value);

@@ -431,7 +431,7 @@ public class GameTests
         Scenes.Frames(1);
         var tweaker = SingleBehaviour<ParameterTweaker>.Instance;
         ParameterTweaker.enabled = tweaker.showing = true;
-        Func<int> paint = () => tweaker.PaintParamter("Size", "Size", 0, 5);
+        Func<int> paint = () => tweaker.PaintParameter("Size", "Size", 0, 5);
         paint();
         Scenes.Tap(Scenes.Row(2, 1f));
         Assert.Equal(4, paint());
